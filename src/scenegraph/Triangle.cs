@@ -1,0 +1,20 @@
+namespace schwein.scenegraph
+{
+    /// <summary>
+    /// Each array has three indices, one per corner, into the model's vertex, normal and texture
+    /// coordinate lists.
+    /// </summary>
+    public class Triangle
+    {
+        public int[] vertexIndizes;
+        public int[] normalIndizes;
+        public int[] texCoordInidizes;
+
+        public Triangle()
+        {
+            vertexIndizes = new int[3];
+            normalIndizes = new int[3];
+            texCoordInidizes = new int[3];
+        }
+    }
+}
