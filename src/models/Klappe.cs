@@ -3,7 +3,6 @@ using schwein.scenegraph;
 using Tao.OpenGl;
 using Tao.FreeGlut;
 using Tao.DevIl;
-using Tao.FreeType;
 
 namespace schwein.models
 {

@@ -190,7 +190,7 @@ namespace schwein.models
         {
             Gl.glDisable(Gl.GL_TEXTURE_2D);
             Gl.glDisable(Gl.GL_LIGHTING);
-            Gl.glDepthMask(Gl.GL_FALSE);
+            Gl.glDepthMask(false);
             Gl.glEnable(Gl.GL_BLEND);
             Gl.glEnable(Gl.GL_POINT_SMOOTH);
 
@@ -229,7 +229,7 @@ namespace schwein.models
             Gl.glDisable(Gl.GL_POINT_SMOOTH);
             Gl.glDisable(Gl.GL_BLEND);
             Gl.glEnable(Gl.GL_LIGHTING);
-            Gl.glDepthMask(Gl.GL_TRUE);
+            Gl.glDepthMask(true);
             Gl.glEnable(Gl.GL_TEXTURE_2D);
         }
 

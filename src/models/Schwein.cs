@@ -2,7 +2,6 @@ using schwein.scenegraph;
 using Tao.OpenGl;
 using Tao.FreeGlut;
 using Tao.DevIl;
-using Tao.FreeType;
 
 namespace schwein.models
 {

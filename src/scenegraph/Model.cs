@@ -164,8 +164,8 @@ namespace schwein.scenegraph
 				{
 					if(!line.StartsWith("#"))
 					{
-						Regex r = new Regex(" +");
-						String[] parts = r.Split(line);
+						Regex regex = new Regex(" +");
+						String[] parts = regex.Split(line);
 						if(parts[0].Equals("newmtl")) //Syntax: "newmtl material0.001"
 						{
 							if(parts.Length != 2)
