@@ -79,7 +79,7 @@ namespace schwein
             {
                 // -- Create Window
                 // RGBA rendering with double buffer, accumulation-, alpha-, depth- and stencil-buffer
-                Glut.glutInitDisplayMode(Glut.GLUT_RGBA | Glut.GLUT_DOUBLE | Glut.GLUT_ACCUM | Glut.GLUT_ALPHA | Glut.GLUT_DEPTH | Glut.GLUT_STENCIL | 0x40 | Glut.GLUT_MULTISAMPLE | Glut.GLUT_STEREO);
+                Glut.glutInitDisplayMode(Glut.GLUT_RGBA | Glut.GLUT_DOUBLE | Glut.GLUT_ACCUM | Glut.GLUT_ALPHA | Glut.GLUT_DEPTH | Glut.GLUT_STENCIL | 0x40 | Glut.GLUT_MULTISAMPLE);
 
                 Glut.glutInitWindowPosition(20, 20);
                 Glut.glutInitWindowSize(640, 480);
@@ -87,7 +87,7 @@ namespace schwein
             }
             else
             {
-                Glut.glutInitDisplayMode(Glut.GLUT_RGBA | Glut.GLUT_DOUBLE | Glut.GLUT_ACCUM | Glut.GLUT_ALPHA | Glut.GLUT_DEPTH | Glut.GLUT_STENCIL | 0x40 | Glut.GLUT_MULTISAMPLE | Glut.GLUT_STEREO);
+                Glut.glutInitDisplayMode(Glut.GLUT_RGBA | Glut.GLUT_DOUBLE | Glut.GLUT_ACCUM | Glut.GLUT_ALPHA | Glut.GLUT_DEPTH | Glut.GLUT_STENCIL | 0x40 | Glut.GLUT_MULTISAMPLE);
                 // In game mode no window handle is stored, so window keeps its default of 0.
                 Glut.glutEnterGameMode();
             }
