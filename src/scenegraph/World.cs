@@ -397,7 +397,7 @@ namespace schwein.scenegraph
             else if (code == 3) { wireframe = !wireframe; }
             else if (code == 2) { display_fps = !display_fps; }
             else if (code == 4) { lowTexQual = !lowTexQual; }
-            else if (code == 5) { Mipmapqual++; while (Mipmapqual < 3) { Mipmapqual -= 3; } }
+            else if (code == 5) { Mipmapqual++; while (Mipmapqual > 3) { Mipmapqual -= 3; } }
             else if (code == 10) { }
             //Pfeiltasten im Spiel
             else if (code == 104)
