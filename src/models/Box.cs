@@ -199,17 +199,17 @@ namespace schwein.models
                         eber.open(rotation);
                         eberwunde.open(rotation);
                         break;
-                    case 3:
+                    case 2:
                         bombenschwein.open(rotation);
                         break;
 
-                    case 2:
+                    case 3:
                         kampfeber.open(rotation);
                         break;
-                    case 4:
+                    case 5:
                         powerUpSchwein.open(rotation);
                         break;
-                    case 5:
+                    case 4:
                         powerUpHammer.open(rotation);
                         break;
                     case 6:
