@@ -37,7 +37,7 @@ namespace schwein.Tests
                 for (int i = 0; i < 600 && !Output.Contains("Loading Model: roomboxneu.obj ... finished"); i++) Thread.Sleep(50);
                 Thread.Sleep(3000);
                 foreach (Match window in Windows.Matches(Command("xwininfo", "-root -children")))
-                    if (!before.Contains(window.Groups[1].Value)) Window = window;
+                    if (!before.Contains(window.Groups[1].Value + " ")) Window = window;
                 Assert.True(Window != null, "no window\n" + Output);
             }
 
