@@ -132,6 +132,24 @@ namespace schwein.Tests
         }
 
         [Fact]
+        public void Job7_ShiftCtrlAndAltTypeNothingIntoTheName()
+        {
+            game.Run(() => World.inputfield.activate());
+            try
+            {
+                // Through the X server, as the player types, so the keys take GLUT's own callbacks.
+                ProgramTests.Command("xdotool", "search --name \"^Hau das Sparschwein$\" windowfocus --sync key shift ctrl alt a");
+                Assert.True(game.FramesUntil(() => World.inputfield.getText() != "", 3000));
+                game.Frames(2);
+                Assert.Equal("A", World.inputfield.getText());
+            }
+            finally
+            {
+                Reflect.Set(World.inputfield, "active", false);
+            }
+        }
+
+        [Fact]
         public void Job7_GameOverWithoutATopTenScoreStops()
         {
             game.Keys(Enter);

@@ -56,7 +56,7 @@ namespace schwein.Tests
             }
         }
 
-        private static string Command(string file, string arguments)
+        internal static string Command(string file, string arguments)
         {
             var info = new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
             using (Process p = Process.Start(info))
