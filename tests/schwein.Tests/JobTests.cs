@@ -244,10 +244,16 @@ namespace schwein.Tests
                 Gl.glGetDoublev(which, m);
                 return m;
             });
-            double[] before = matrix(Gl.GL_MODELVIEW_MATRIX);
+            // The view's angle about the vertical axis, with the camera that Program.reshape sets up.
+            Func<double> angle = () =>
+            {
+                double[] m = matrix(Gl.GL_MODELVIEW_MATRIX);
+                return Math.Atan2(-m[8], -m[0]) * 180 / Math.PI;
+            };
+            double before = angle();
             game.Run(() => { game.World.mouseEvent(Glut.GLUT_LEFT_BUTTON, Glut.GLUT_DOWN, 300, 200); game.World.mouseMoved(270, 200); });
-            double[] after = matrix(Gl.GL_MODELVIEW_MATRIX);
-            Assert.NotEqual(before[0], after[0], 3);
+            double turn = (angle() - before + 540) % 360 - 180;
+            Assert.Equal(-10, turn, 3);
 
             try
             {
