@@ -53,6 +53,10 @@ namespace schwein.Tests
             public void Dispose()
             {
                 if (!process.HasExited) process.Kill();
+                process.WaitForExit();
+                // The X server hands the next game the same window id: wait until this window has left.
+                for (int i = 0; i < 100 && Command("xwininfo", "-root -children").Contains(" " + Window.Groups[1].Value + " "); i++)
+                    Thread.Sleep(50);
             }
         }
 
