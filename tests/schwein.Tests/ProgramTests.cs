@@ -37,9 +37,12 @@ namespace schwein.Tests
                 for (int i = 0; i < 600 && !Output.Contains("Loading Model: roomboxneu.obj ... finished"); i++) Thread.Sleep(50);
                 Thread.Sleep(3000);
                 foreach (Match window in Windows.Matches(Command("xwininfo", "-root -children")))
-                    if (!before.Contains(window.Groups[1].Value + " ")) Window = window;
+                    if (!Lists(before, window)) Window = window;
                 Assert.True(Window != null, "no window\n" + Output);
             }
+
+            /// <summary>Whether xwininfo's listing holds the window's whole id.</summary>
+            private static bool Lists(string windows, Match window) { return windows.Contains(" " + window.Groups[1].Value + " "); }
 
             /// <summary>The game's top-level window: id, width, height, x and y on the screen.</summary>
             public readonly Match Window;
@@ -55,7 +58,7 @@ namespace schwein.Tests
                 if (!process.HasExited) process.Kill();
                 process.WaitForExit();
                 // The X server hands the next game the same window id: wait until this window has left.
-                for (int i = 0; i < 100 && Command("xwininfo", "-root -children").Contains(" " + Window.Groups[1].Value + " "); i++)
+                for (int i = 0; i < 100 && Lists(Command("xwininfo", "-root -children"), Window); i++)
                     Thread.Sleep(50);
             }
         }
