@@ -59,8 +59,8 @@ namespace schwein
             //initialize World:
             world = new World(window);
             
-            // Called even in windowed mode.
-            Glut.glutFullScreen();
+            if (fullscreen)
+                Glut.glutFullScreen();
             // Does not return; all further work runs in GLUT callbacks.
             Glut.glutMainLoop();
         }

@@ -26,6 +26,11 @@ namespace schwein.scenegraph
         private static double zoomfactor = 1;
         public static int window;
         private int x_old, y_old;
+        /// <summary>
+        /// True while a key from the keyboard callback is handled: its character codes overlap
+        /// the special keys' codes ('h' is GLUT_KEY_PAGE_UP).
+        /// </summary>
+        private bool ordinaryKey;
 
         //Atributes
         public static Status status;
@@ -343,7 +348,9 @@ namespace schwein.scenegraph
 
         public void keyPressed(byte code, int x, int y)
         {
+            ordinaryKey = true;
             keyPressed((int) code, x, y);
+            ordinaryKey = false;
         }
 
         public void wheel(int a, int b, int c, int d)
@@ -370,7 +377,7 @@ namespace schwein.scenegraph
                     hammer.hit(num);
                 }
             }
-            else if (char.IsLetter((char)code) && inputfield.isActive())
+            else if (ordinaryKey && char.IsLetter((char)code) && inputfield.isActive())
             {
                 inputfield.keyStroke((char)code);
             }
@@ -378,7 +385,7 @@ namespace schwein.scenegraph
             {
                 status.setBbTime(15000);
             }
-            else if (code == 8)
+            else if (ordinaryKey && code == 8)
             {
                 inputfield.backspace();
             }
@@ -394,34 +401,34 @@ namespace schwein.scenegraph
                     status.setRunning(true);
                 }
             }
-            else if (code == 3) { wireframe = !wireframe; }
-            else if (code == 2) { display_fps = !display_fps; }
-            else if (code == 4) { lowTexQual = !lowTexQual; }
-            else if (code == 5) { Mipmapqual++; while (Mipmapqual > 3) { Mipmapqual -= 3; } }
+            else if (!ordinaryKey && code == 3) { wireframe = !wireframe; }
+            else if (!ordinaryKey && code == 2) { display_fps = !display_fps; }
+            else if (!ordinaryKey && code == 4) { lowTexQual = !lowTexQual; }
+            else if (!ordinaryKey && code == 5) { Mipmapqual++; while (Mipmapqual > 3) { Mipmapqual -= 3; } }
             else if (code == 10) { }
             //Pfeiltasten im Spiel
-            else if (code == 104)
+            else if (!ordinaryKey && code == 104)
             {
                 if (status.isRunning())
                     status.raiseLevel();
             }
-            else if (code == 105)
+            else if (!ordinaryKey && code == 105)
             {
                 if (status.isRunning())
                     status.lowerLevel();
             }
-            else if (code == 106)
+            else if (!ordinaryKey && code == 106)
             {
                 if (status.isRunning())
                     status.initialize();
             }
             //hier: Menue
-            else if (code == 103)
+            else if (!ordinaryKey && code == 103)
             {
                 mainmenu.selectionChange(models.Menu.DOWN);
             }
 
-            else if (code == 101)
+            else if (!ordinaryKey && code == 101)
             {
                 mainmenu.selectionChange(models.Menu.UP);
             }

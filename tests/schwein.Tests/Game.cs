@@ -31,7 +31,6 @@ namespace schwein.Tests
                 object program = FormatterServices.GetUninitializedObject(typeof(Program));
                 Reflect.Call(program, "initGL", false);
                 World = new World((int)Reflect.Get(program, "window"));
-                Glut.glutFullScreen();
             });
         }
 
@@ -78,7 +77,14 @@ namespace schwein.Tests
             return false;
         }
 
-        public void Keys(params int[] codes)
+        /// <summary>Ordinary keys, as GLUT's keyboard callback hands them on.</summary>
+        public void Keys(params char[] keys)
+        {
+            Run(() => { foreach (char key in keys) World.keyPressed((byte)key, 0, 0); });
+        }
+
+        /// <summary>Special keys, as GLUT's special-key callback hands them on.</summary>
+        public void Special(params int[] codes)
         {
             Run(() => { foreach (int code in codes) World.keyPressed(code, 0, 0); });
         }

@@ -12,9 +12,10 @@ namespace schwein.Tests
     [Collection("game")]
     public class JobTests
     {
-        // Key codes as GLUT hands them to World.keyPressed.
-        const int Backspace = 8, Enter = 13, Esc = 27, F2 = 2, F3 = 3, F4 = 4, F5 = 5;
-        const int Up = 101, Down = 103, PageUp = 104, PageDown = 105, Home = 106;
+        // Key codes as GLUT hands them to World.keyPressed: ordinary keys, then special keys.
+        const char Backspace = '\b', Enter = '\r', Esc = (char)27;
+        const int F2 = 2, F3 = 3, F4 = 4, F5 = 5;
+        const int Left = 100, Up = 101, Down = 103, PageUp = 104, PageDown = 105, Home = 106;
 
         private readonly Game game;
         private Status status { get { return World.status; } }
@@ -37,15 +38,15 @@ namespace schwein.Tests
         {
             // The entries are laid out by their measured width, which freeglut gives only for its own fonts.
             Assert.True(game.Run(() => Glut.glutBitmapLength(Glut.GLUT_BITMAP_HELVETICA_18, game.Label(MainMenu.starten))) > 50);
-            game.Keys(Down);
+            game.Special(Down);
             Assert.True(Highlighted(MainMenu.highscore));
             Assert.False(Highlighted(MainMenu.starten));
-            game.Keys(Down, Down);
+            game.Special(Down, Down);
             Assert.True(Highlighted(MainMenu.starten));
-            game.Keys(Up);
+            game.Special(Up);
             Assert.True(Highlighted(MainMenu.beenden));
             Assert.False(Highlighted(MainMenu.starten));
-            game.Keys(Up);
+            game.Special(Up);
             game.Frames(1);
             game.Keys(Enter);
             Assert.True(MainMenu.highscoreShown);
@@ -112,7 +113,9 @@ namespace schwein.Tests
                 for (int i = 0; i < 18; i++) Assert.True(game.Box(i).damaged);
                 Assert.True(World.inputfield.isActive());
 
-                game.Keys('a', 'b', Backspace, 'c');
+                game.Keys('a', 'b', Backspace);
+                game.Special(Left);
+                game.Keys('c');
                 game.Frames(1);
                 game.Keys(Enter);
                 Assert.Equal("50 AC", File.ReadAllLines("highscore.txt")[0]);
@@ -163,7 +166,8 @@ namespace schwein.Tests
         [Fact]
         public void Job8_HighscoreShowsTheFileAndAnyKeyClosesIt()
         {
-            game.Keys(Down, Enter);
+            game.Special(Down);
+            game.Keys(Enter);
             Assert.True(MainMenu.highscoreShown);
             game.Frames(1);
             string[] lines = File.ReadAllLines("highscore.txt");
@@ -180,25 +184,30 @@ namespace schwein.Tests
         public void Job10_OptionKeys()
         {
             bool fps = (bool)Reflect.Get(typeof(World), "display_fps"), wire = World.wireframe, low = World.lowTexQual;
-            game.Keys('b', F2, F3, F4);
+            game.Keys('b');
+            game.Special(F2, F3, F4);
             Assert.Equal(15000f, status.getBbTime());
             Assert.NotEqual(fps, (bool)Reflect.Get(typeof(World), "display_fps"));
             Assert.NotEqual(wire, World.wireframe);
             Assert.NotEqual(low, World.lowTexQual);
             game.Frames(1);
-            game.Keys(F2, F3, F4);
+            game.Special(F2, F3, F4);
 
-            game.Keys(Enter, PageUp);
+            // Letters share their codes with PageUp ('h'), PageDown ('i') and Home ('j'), but only the special keys act.
+            game.Keys(Enter, 'h');
+            game.Frames(1);
+            Assert.Equal(0, status.getLevel());
+            game.Special(PageUp);
             game.Frames(1);
             Assert.Equal(1, status.getLevel());
-            game.Keys(PageUp);
+            game.Special(PageUp);
             game.Frames(1);
             Assert.Equal(2, status.getLevel());
-            game.Keys(PageDown);
+            game.Special(PageDown);
             game.Frames(1);
             Assert.Equal(1, status.getLevel());
             game.Run(() => status.lowerHealth(0.5f));
-            game.Keys(PageUp, Home);
+            game.Special(PageUp, Home);
             Assert.Equal(0, status.getPoints());
             Assert.Equal(1f, status.getHealth());
         }
@@ -227,10 +236,10 @@ namespace schwein.Tests
                     : new[] { Gl.GL_LINEAR, Gl.GL_LINEAR_MIPMAP_NEAREST, Gl.GL_LINEAR_MIPMAP_LINEAR, Gl.GL_LINEAR };
                 foreach (int filter in expected)
                 {
-                    game.Keys(F5);
+                    game.Special(F5);
                     Assert.Equal(filter, minFilter());
                 }
-                game.Keys(F5, F5);
+                game.Special(F5, F5);
             }
             World.lowTexQual = false;
         }
@@ -257,10 +266,6 @@ namespace schwein.Tests
 
             try
             {
-                // The first resize leaves full screen, the second sets the size.
-                int full = Program.width;
-                game.Run(() => Glut.glutReshapeWindow(600, 300));
-                game.FramesUntil(() => Program.width != full, 3000);
                 game.Run(() => Glut.glutReshapeWindow(600, 300));
                 Assert.True(game.FramesUntil(() => Program.width == 600 && Program.height == 300, 3000), Program.width + "x" + Program.height);
                 double[] projection = matrix(Gl.GL_PROJECTION_MATRIX);
@@ -268,7 +273,7 @@ namespace schwein.Tests
             }
             finally
             {
-                game.Run(() => Glut.glutFullScreen());
+                game.Run(() => Glut.glutReshapeWindow(640, 480));
             }
         }
     }
