@@ -107,7 +107,7 @@ namespace schwein.models
          else if (closing)
          {
             // A bomb that was not hit stays up and grows. It reaches double size at 180 ms, then
-            // calls box.explode on every later frame.
+            // blows up the box and closes.
             if (!beaten)
             {
                if (blowtime > 0)
@@ -119,6 +119,7 @@ namespace schwein.models
                else
                {
                   box.explode();
+                  quickClose();
                }
             }
             else
@@ -156,6 +157,7 @@ namespace schwein.models
       {
          scaleProgress = 1;
          progress = -1;
+         blowtime = 180;
          beaten = false;
          opening = true;
          Transformation rotationsTrans = new Transformation();

@@ -97,6 +97,15 @@ namespace schwein.Tests
             Assert.False(box.damaged);
             Act(box, 1);
             Assert.True(box.damaged);
+            // Repaired, the box stays whole, and its next bomb swells again before it blows.
+            World.machine.repair(0);
+            Act(box, 10, 10);
+            Assert.False(box.damaged);
+            box = Opened(2, 2);
+            Act(box, 1000, 1001, 100, 100);
+            Assert.False(box.damaged);
+            Act(box, 1);
+            Assert.True(box.damaged);
 
             box = Opened(3, 2);
             box.isBeaten();
