@@ -11,9 +11,9 @@ namespace schwein {
 		Transformation rot = new Transformation();
 		Transformation rot2 = new Transformation();
 		Transformation scale = new Transformation();
-		Light toplight = new Light(new float[] { 0.5f, 0.5f, 0.5f },
-		                           new float[] { 0.7f, 0.8f, 1.0f },
-		                           new float[] { 1.0f, 0.5f, 0.5f },
+		Light toplight = new Light(new float[] { 0.5f, 0.5f, 0.5f, 1.0f },
+		                           new float[] { 0.7f, 0.8f, 1.0f, 1.0f },
+		                           new float[] { 1.0f, 0.5f, 0.5f, 1.0f },
 		                           new Punkt(0,-20,0),
 		                           new Vektor(0,1,0),
 		                           128, 10, 1, 0.5f, 0.1f);

@@ -13,6 +13,7 @@ using schwein.scenegraph;
         
         private float[] color = { 2, 1.2f, 0.2f, 0.4f };
         private float feuerdichte = 200;
+        private double feuerrest = 0; // Bruchteil eines Partikels, der ins naechste Frame geht
         
         private Light light;
 
@@ -32,9 +33,9 @@ using schwein.scenegraph;
             this.position = position;
             
             // Light erzeugen:
-            float[] ambient = {0.5f,0.5f,0.5f}; // helles Kaltweiss
-            float[] diffuse = {0.8f,0.85f,0.8f};
-            float[] specular = {1f,1f,0.8f}; // spiegelnde Komponente: Lumineszent
+            float[] ambient = {0.5f,0.5f,0.5f,1f}; // helles Kaltweiss
+            float[] diffuse = {0.8f,0.85f,0.8f,1f};
+            float[] specular = {1f,1f,0.8f,1f}; // spiegelnde Komponente: Lumineszent
             
             Punkt lightpos = position;
             
@@ -51,9 +52,11 @@ using schwein.scenegraph;
         
         public override void act(double timePassed, Transformation parentTrans)
         {
-            // Emission scales with frame time: 200 per second over 16 ms gives 3.2, truncated to
-            // 3, so short frames emit fewer particles than the rate suggests.
-            int anz = (int) (feuerdichte * timePassed/1000);
+            // Emission scales with frame time: 200 per second over 16 ms gives 3.2, so 3 now and
+            // 0.2 carried into the next frame.
+            feuerrest += feuerdichte * timePassed/1000;
+            int anz = (int) feuerrest;
+            feuerrest -= anz;
             for (int i = 0; i < anz; i++)
             {
                 Partikel p = new Partikel();

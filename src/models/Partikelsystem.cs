@@ -97,8 +97,6 @@ namespace schwein.models
             //pre-lloop für berechnung vom Druck
 
             float distance = 0;
-            // Distance is measured against the running sum of mass-weighted positions, not the
-            // final centre, so pressure depends on list order.
             foreach (Partikel p in partikel)
             {
                 //für centerOfMass
@@ -108,8 +106,16 @@ namespace schwein.models
 
                 //Masse aktualisieren
                 masse = masse + p.masse;
+            }
 
-                //für Druckberechnung
+            //centerOfMass normalisieren
+            centerOfMass.x /= masse;
+            centerOfMass.y /= masse;
+            centerOfMass.z /= masse;
+
+            //für Druckberechnung: massegewichtete Abstände zum fertigen Schwerpunkt
+            foreach (Partikel p in partikel)
+            {
                 distance = distance + (float)Math.Sqrt(
                     Math.Pow(p.position.x - centerOfMass.x, 2) +
                     Math.Pow(p.position.y - centerOfMass.y, 2) +
@@ -118,12 +124,6 @@ namespace schwein.models
 
             //für Druckberechnung
             if (distance > 0) druck = 1 / distance;
-
-
-            //centerOfMass normalisieren
-            centerOfMass.x /= masse;
-            centerOfMass.y /= masse;
-            centerOfMass.z /= masse;
 
 
 

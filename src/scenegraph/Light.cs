@@ -93,22 +93,22 @@ namespace schwein.scenegraph
         
         public override void act(double timePassed, Transformation parentTrans)
         {
-            trans = parentTrans;
+            final_trans = trans.clone();
+            final_trans.mult(parentTrans);
             // transformPoints and transformNormals work on arrays, so the single point and
             // direction are wrapped in one-element arrays.
             Punkt[] origTrans = {position};
             Punkt[] resTrans  = {null};
-            trans.transformPoints(origTrans, resTrans);
+            final_trans.transformPoints(origTrans, resTrans);
             trans_position = resTrans[0];
             
             Vektor[] origDir  = {direction};
             Vektor[] resDir  = {null};
-            trans.transformNormals(origDir, resDir);
+            final_trans.transformNormals(origDir, resDir);
             trans_direction = resDir[0];
             
-            // Three components only: GL_POSITION then takes w = 1, so the light is positional and
-            // not directional.
-            float[] lightPosition = {(float)trans_position.x, (float)trans_position.y, (float)trans_position.z };
+            // w = 1: the light is positional and not directional.
+            float[] lightPosition = {(float)trans_position.x, (float)trans_position.y, (float)trans_position.z, 1f };
             float[] lightDirection = {(float)trans_direction.x, (float)trans_direction.y, (float)trans_direction.z };
 
             // Maps the slot index to the GL enum, for example slot 2 gives GL_LIGHT2.

@@ -20,10 +20,10 @@ namespace schwein.scenegraph
         public Material()
         {
             name = "default";
-            ambientColor = new float[]{0.3f, 0.1f, 0.1f};
-            diffuseColor = new float[]{1, 0.5f, 0.5f};
-            specularColor = new float[]{1, 1, 1};
-            emmissiveColor = new float[]{0, 0, 0};
+            ambientColor = new float[]{0.3f, 0.1f, 0.1f, 1};
+            diffuseColor = new float[]{1, 0.5f, 0.5f, 1};
+            specularColor = new float[]{1, 1, 1, 1};
+            emmissiveColor = new float[]{0, 0, 0, 1};
             shininess = 0;
             texture = null;
         }

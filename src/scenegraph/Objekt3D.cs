@@ -59,6 +59,7 @@ namespace schwein.scenegraph
 					if(m.texture != null) {
 						if(m.texture.texIndex>=0) {
 							Gl.glEnable(Gl.GL_TEXTURE_2D);
+							Gl.glBindTexture(Gl.GL_TEXTURE_2D, m.texture.texIndex);
 							// Mipmapqual 1 to 3 chooses the minification filter; any other value
 							// keeps the texture's current filter.
 							if(!World.lowTexQual)
@@ -94,7 +95,6 @@ namespace schwein.scenegraph
 								Gl.glTexParameteri(Gl.GL_TEXTURE_2D,    Gl.GL_TEXTURE_MAG_FILTER,    Gl.GL_NEAREST);
 							}
 							Gl.glUniform1i(loc, 1);
-							Gl.glBindTexture(Gl.GL_TEXTURE_2D, m.texture.texIndex);
 						}
 					} else {
 						Gl.glDisable(Gl.GL_TEXTURE_2D);
@@ -107,11 +107,11 @@ namespace schwein.scenegraph
     				Gl.glMaterialf (Gl.GL_FRONT_AND_BACK, Gl.GL_SHININESS, m.shininess);
 				} else {
 					//auf Standard setzen defaults
-					Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_AMBIENT, new float[] {0.2f, 0.2f, 0.2f});
-   					Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[] {0.6f, 0.6f, 0.6f});
-    				Gl.glMaterialfv (Gl.GL_FRONT_AND_BACK, Gl.GL_SPECULAR, new float[] {1f, 1f, 1f});
-    				Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_EMISSION, new float[] {0f, 0f, 0f});
-    				Gl.glMaterialf (Gl.GL_FRONT_AND_BACK, Gl.GL_SHININESS, 1000f);
+					Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_AMBIENT, new float[] {0.2f, 0.2f, 0.2f, 1f});
+   					Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[] {0.6f, 0.6f, 0.6f, 1f});
+    				Gl.glMaterialfv (Gl.GL_FRONT_AND_BACK, Gl.GL_SPECULAR, new float[] {1f, 1f, 1f, 1f});
+    				Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_EMISSION, new float[] {0f, 0f, 0f, 1f});
+    				Gl.glMaterialf (Gl.GL_FRONT_AND_BACK, Gl.GL_SHININESS, 128f);
 				}
 				// Filled mode draws a face in one batch; wireframe needs one line loop per
 				// triangle.

@@ -55,7 +55,7 @@ namespace schwein.scenegraph
         /** Rendert die Statusbar */
         public override void renderOSD()
         {
-            Gl.glColor4fv(color);
+            Gl.glColor4f(color[0], color[1], color[2], alpha);
             Gl.glBegin(Gl.GL_QUADS);
             Gl.glVertex2f(x, y);
             // With value 0.5 and width 0.6 the filled quad ends at x + 0.3, while the frame below
