@@ -30,9 +30,9 @@ namespace schwein.models
             {
                 //splitten
                 Regex regex = new Regex(" +");
-                // Each line is a score and a name separated by spaces. A name with spaces keeps
-                // only its first word, and a line with no space throws.
-                String[] splits = regex.Split(zeile);
+                // Each line is a score, spaces, then the name, which may hold spaces itself. A line
+                // with no space throws.
+                String[] splits = regex.Split(zeile, 2);
                 punkte[i] = Int32.Parse(splits[0]);
                 name[i] = splits[1];
 

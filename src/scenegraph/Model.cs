@@ -7,8 +7,8 @@ using Tao.DevIl;
 namespace schwein.scenegraph
 {
 	/// <summary>
-	/// Mesh and material loader for OBJ/MTL files. Both are cached by file name, so later instances
-	/// of the same file share its arrays.
+	/// Mesh and material loader for OBJ/MTL files. Meshes are cached by OBJ and MTL file name,
+	/// materials by MTL file name, so later instances of the same files share their arrays.
 	/// </summary>
 	public abstract class Model:Objekt3D
 	{
@@ -22,11 +22,13 @@ namespace schwein.scenegraph
 			loadMaterials(materialname);
 			
 			Model m;
+			// The faces' material indices belong to the MTL file, so the mesh is cached per pair.
+			String key = filename + "|" + materialname;
 			
-			if(loaded.ContainsKey(filename))
+			if(loaded.ContainsKey(key))
 			{
 				m = null;
-				loaded.TryGetValue(filename, out m);
+				loaded.TryGetValue(key, out m);
 				// The cached path reuses the arrays but does not create trans_vertices or
 				// trans_normals, so those stay null.
 				vertices = m.vertices;
@@ -37,7 +39,6 @@ namespace schwein.scenegraph
 			else
 			{
 				Console.Write("Loading Model: "+filename+ " ... ");
-				TextReader tr = new StreamReader(filename);
 				String line;
 				Face face = null;
 				LinkedList<Punkt> vertices = new LinkedList<Punkt>();
@@ -45,6 +46,7 @@ namespace schwein.scenegraph
 				LinkedList<Vektor> normals = new LinkedList<Vektor>();
 				LinkedList<Face> faces = new LinkedList<Face>();
 			
+				using(TextReader tr = new StreamReader(filename))
 				while((line = tr.ReadLine()) != null)
 				{
 					if(!line.StartsWith("#"))
@@ -107,6 +109,12 @@ namespace schwein.scenegraph
 							if(parts.Length != 4)
 								throw new Exception("illegal obj File Format");
 							
+							// Faces before the first usemtl line have no material (index -1).
+							if(face == null)
+							{
+								face = new Face();
+								faces.AddLast(face);
+							}
 							Triangle triangle = new Triangle();
 							for(int i=1; i<4; i++)
 							{
@@ -126,7 +134,6 @@ namespace schwein.scenegraph
 						}
 					}
 				}
-				tr.Close();
 			
 				this.vertices = Util.getArrayFromLinkedList<Punkt>(vertices);
 				trans_vertices = new Punkt[this.vertices.Length];
@@ -140,9 +147,7 @@ namespace schwein.scenegraph
 			
 				Console.WriteLine("finished");
 				
-				// A second load of the same file name under a different MTL file reuses the cached
-				// faces, whose material indices belong to the first MTL.
-				loaded.Add(filename, this);	
+				loaded.Add(key, this);	
 			}
 		}
 		
@@ -157,9 +162,9 @@ namespace schwein.scenegraph
 			else 
 			{
 				LinkedList<Material> materials = new LinkedList<Material>();
-				TextReader tr = new StreamReader(filename);
 				String line;
 				Material material = null;
+				using(TextReader tr = new StreamReader(filename))
 				while((line = tr.ReadLine()) != null)
 				{
 					if(!line.StartsWith("#"))
@@ -249,7 +254,6 @@ namespace schwein.scenegraph
 						}
 					}
 				}
-				tr.Close();	
 				this.materials = Util.getArrayFromLinkedList<Material>(materials);
 				
 				loadedMat.Add(filename, this.materials);

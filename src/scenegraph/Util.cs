@@ -62,9 +62,9 @@ namespace schwein.scenegraph
 
         public static string[] readShaderSource(string filename)
         {
-            // The reader is not disposed here; the whole file becomes one source string.
-            TextReader reader = new StreamReader(filename);
-            return new string[] {reader.ReadToEnd()};
+            // The whole file becomes one source string.
+            using (TextReader reader = new StreamReader(filename))
+                return new string[] {reader.ReadToEnd()};
         }
     }
 }
