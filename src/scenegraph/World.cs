@@ -73,8 +73,8 @@ namespace schwein.scenegraph
          */
         public World(int window)
         {
-            // GLUT calls these delegates from native code, and the shown code keeps no field
-            // reference to them.
+            // GLUT calls these delegates from native code; Tao.FreeGlut keeps each one in a static
+            // field, so they stay alive without a field here.
             World.window = window;
             Glut.IdleCallback idleCall = new Glut.IdleCallback(idle);
             Glut.glutIdleFunc(idleCall);
@@ -370,7 +370,7 @@ namespace schwein.scenegraph
             // ASCII '1' to '9' choose which box to strike; '0' is left out.
             if ((code > 48) && (code < 58))
             {
-                int num = (int) code - (int) '0';
+                int num = code - '0';
                 if (status.isRunning())
                 {
                     basher.hit(num);
@@ -401,34 +401,34 @@ namespace schwein.scenegraph
                     status.setRunning(true);
                 }
             }
-            else if (!ordinaryKey && code == 3) { wireframe = !wireframe; }
-            else if (!ordinaryKey && code == 2) { display_fps = !display_fps; }
-            else if (!ordinaryKey && code == 4) { lowTexQual = !lowTexQual; }
-            else if (!ordinaryKey && code == 5) { Mipmapqual++; while (Mipmapqual > 3) { Mipmapqual -= 3; } }
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_F3) { wireframe = !wireframe; }
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_F2) { display_fps = !display_fps; }
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_F4) { lowTexQual = !lowTexQual; }
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_F5) { Mipmapqual++; while (Mipmapqual > 3) { Mipmapqual -= 3; } }
             else if (code == 10) { }
             //Pfeiltasten im Spiel
-            else if (!ordinaryKey && code == 104)
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_PAGE_UP)
             {
                 if (status.isRunning())
                     status.raiseLevel();
             }
-            else if (!ordinaryKey && code == 105)
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_PAGE_DOWN)
             {
                 if (status.isRunning())
                     status.lowerLevel();
             }
-            else if (!ordinaryKey && code == 106)
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_HOME)
             {
                 if (status.isRunning())
                     status.initialize();
             }
             //hier: Menue
-            else if (!ordinaryKey && code == 103)
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_DOWN)
             {
                 mainmenu.selectionChange(models.Menu.DOWN);
             }
 
-            else if (!ordinaryKey && code == 101)
+            else if (!ordinaryKey && code == Glut.GLUT_KEY_UP)
             {
                 mainmenu.selectionChange(models.Menu.UP);
             }
