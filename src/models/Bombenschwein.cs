@@ -48,7 +48,6 @@ namespace schwein.models
 
       public override void act(double timePassed, Transformation parentTrans)
       {
-         Transformation bombeTrans = new Transformation();
          Transformation scaleTrans = new Transformation();
          Transformation keyTrans = new Transformation();
          Vektor startPosition = new Vektor(0, 4.5, 0);

@@ -100,7 +100,6 @@ namespace schwein.models
                 string s = "" + punkte[i] + " Punkte";
                 IntPtr font = Glut.GLUT_BITMAP_HELVETICA_18;
                 float length = Glut.glutBitmapLength(font, s) / (float)Program.width;
-                float height = 18f / Program.height;
                 // Scores are right-aligned to x 0.45 and names start at 0.55, with a divider line
                 // at 0.5.
                 float w = 0.45f - length;

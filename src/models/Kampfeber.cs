@@ -39,7 +39,6 @@ namespace schwein.models {
 		                         Transformation parentTrans) //parentTrans should be
 		    //applied in the new act in the end
 		{
-      Transformation t = new Transformation();
       Transformation mov = new Transformation();
       Transformation scale = new Transformation();
 

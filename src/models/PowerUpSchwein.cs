@@ -50,7 +50,6 @@ namespace schwein.models
         public override void act(double timePassed, Transformation parentTrans)
         {
 
-            Transformation unused = new Transformation();
             Transformation anheb = new Transformation();
             Transformation scale = new Transformation();
 

@@ -50,7 +50,6 @@ namespace schwein.models
 
             Transformation anheb = new Transformation();
             Transformation scale = new Transformation();
-            Transformation trans = new Transformation();
 
             Vektor v = new Vektor(0, 4.5, 0);
 
