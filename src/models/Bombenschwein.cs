@@ -49,7 +49,7 @@ namespace schwein.models
       public override void act(double timePassed, Transformation parentTrans)
       {
          Transformation scaleTrans = new Transformation();
-         Transformation keyTrans = new Transformation();
+         Transformation liftTrans = new Transformation();
          Vektor startPosition = new Vektor(0, 4.5, 0);
          double move = timePassed / 500;
 
@@ -141,10 +141,10 @@ namespace schwein.models
             sv = startPosition.mult(progress);
          }
          
-         keyTrans.setTranslate(sv);
+         liftTrans.setTranslate(sv);
          // Scale is applied first, so the bomb swells around its own origin before it is moved.
          final_trans = scaleTrans;
-         final_trans.mult(keyTrans);
+         final_trans.mult(liftTrans);
          final_trans.mult(trans.clone());
          final_trans.mult(parentTrans);
       }

@@ -45,8 +45,8 @@ namespace schwein.models
 
         public override void act(double timePassed, Transformation parentTrans)
         {
-            Transformation save = new Transformation();
-            Transformation retr = new Transformation();
+            Transformation anheb = new Transformation();
+            Transformation scale = new Transformation();
             Vektor y_ax = new Vektor(0, 4.5, 0);
             // progress runs from −1 to 1, so a full rise takes about 1000 ms; 500 ms covers only
             // the visible half above 0.
@@ -68,7 +68,7 @@ namespace schwein.models
                 scaleProgress -= scalefactor;
                 if (scaleProgress < 0.05) { scaleProgress = 0.05; }
                 // At scaleProgress 0.05 the scale is (1.57, 0.05, 1.24), a flattened pig.
-                retr.setScale(1.6 - scaleProgress * 0.6, scaleProgress, 1.25 - scaleProgress*0.25);
+                scale.setScale(1.6 - scaleProgress * 0.6, scaleProgress, 1.25 - scaleProgress*0.25);
             }
                 
             if (opening)
@@ -114,11 +114,11 @@ namespace schwein.models
                 tr = y_ax.mult(progress);
             }
             
-            save.setTranslate(tr);
+            anheb.setTranslate(tr);
 
-            // retr is a fresh object, so multiplying into final_trans does not change trans.
-            this.final_trans = retr;
-            final_trans.mult(save);
+            // scale is a fresh object, so multiplying into final_trans does not change trans.
+            this.final_trans = scale;
+            final_trans.mult(anheb);
             final_trans.mult(trans.clone());
             final_trans.mult(parentTrans);
         }

@@ -39,7 +39,7 @@ namespace schwein.models
         public override void act(double timePassed, Transformation parentTrans) {
 
             Transformation rot = new Transformation();
-            Transformation trans = new Transformation();
+            Transformation slide = new Transformation();
 
             Vektor v = new Vektor(0, 0, 2);
 
@@ -94,7 +94,7 @@ namespace schwein.models
             }
 
             Vektor v3 = v.mult(progress);
-            trans.setTranslate(v3);
+            slide.setTranslate(v3);
 
             // A progress of 1 gives PI/2, a 90 degree swing about X.
             double dp = Math.PI * 0.5 * progress;
@@ -104,7 +104,7 @@ namespace schwein.models
             // Changing it moves the hinge point.
             final_trans = rot;
 
-            final_trans.mult(trans);
+            final_trans.mult(slide);
 
             final_trans.mult(this.trans.clone());
 

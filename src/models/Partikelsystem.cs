@@ -67,7 +67,7 @@ namespace schwein.models
         public override void act(double timePassed, Transformation parentTrans)
         {
             //Listen nur zur zwischenspeicherung...
-            LinkedList<Partikel> partikelLive = new LinkedList<Partikel>();
+            LinkedList<Partikel> partikelTot = new LinkedList<Partikel>();
             // Dead particles are collected first and removed afterwards, because removing from the
             // list while iterating it would throw.
             foreach (Partikel p in partikel)
@@ -75,10 +75,10 @@ namespace schwein.models
                 //Sterben Partikel?
                 if (p.lived > p.lebensdauer)
                 {
-                    partikelLive.AddLast(p);
+                    partikelTot.AddLast(p);
                 }
             }
-            foreach (Partikel p in partikelLive)
+            foreach (Partikel p in partikelTot)
             {
                 //radikales töten :P
                 partikel.Remove(p);
@@ -195,9 +195,9 @@ namespace schwein.models
             Gl.glEnable(Gl.GL_POINT_SMOOTH);
 
             // Point size is scaled by 1/(1 + d + d^2) of the eye distance d.
-            float[] constant_quadratic_linear = { 1, 1, 1 };
+            float[] constant_linear_quadratic = { 1, 1, 1 };
 
-            Gl.glPointParameterfv(Gl.GL_POINT_DISTANCE_ATTENUATION, constant_quadratic_linear);
+            Gl.glPointParameterfv(Gl.GL_POINT_DISTANCE_ATTENUATION, constant_linear_quadratic);
             //Shader aus
             Program.ps.deactivate();
 

@@ -196,8 +196,8 @@ namespace schwein.models {
 		                         Transformation parentTrans) //parentTrans should be
 		    //applied in the new act in the end
 		{
-            Transformation transa = new Transformation();
-            Transformation transb = new Transformation();
+            Transformation turnTrans = new Transformation();
+            Transformation flipTrans = new Transformation();
             //Zeit läuft
             if(World.status.isRunning()) {
               // The spin and spawn timers count only while running, so a pause does not trigger a
@@ -244,7 +244,7 @@ namespace schwein.models {
               if(animation < rotation) animation = rotation;
             }
 
-            transa.setRotateY(animation);
+            turnTrans.setRotateY(animation);
 
             // Animation von kippen/aufstellen.
             if(animation2 < rotation2) {
@@ -256,10 +256,10 @@ namespace schwein.models {
               if(animation2 < rotation2) animation2 = rotation2;
             }
 
-            transb.setRotateX(animation2);
-            this.final_trans = transb.clone();
+            flipTrans.setRotateX(animation2);
+            this.final_trans = flipTrans.clone();
             final_trans.mult(trans);
-            final_trans.mult(transa);
+            final_trans.mult(turnTrans);
 
             for(int i = 0; i < 9; i++) {
               // The back face is drawn and updated only while not exactly upright. The front face

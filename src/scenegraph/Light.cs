@@ -141,15 +141,13 @@ namespace schwein.scenegraph
         
         public override void render()
         {
-            Punkt position = trans_position;
-            
             Gl.glPushMatrix();
             Gl.glColor3d(1, 1, 0);
             // x and y are negated but z is not; the second translate only undoes this one, so it
             // has no effect once glPopMatrix runs.
-            Gl.glTranslated(-position.x, -position.y, position.z);
+            Gl.glTranslated(-trans_position.x, -trans_position.y, trans_position.z);
             Tao.FreeGlut.Glut.glutSolidSphere(0.5, 32, 32);
-            Gl.glTranslated(position.x,  position.y, -position.z);
+            Gl.glTranslated(trans_position.x,  trans_position.y, -trans_position.z);
             Gl.glPopMatrix();
         } 
     }
