@@ -126,7 +126,7 @@ namespace schwein
             //
             // -- Perspective Projection:
             // viewing volume is truncated pyramid
-            Glu.gluPerspective(60, (double)width/(double)height, 1, 250/*Clipping Ebenen*/);
+            Glu.gluPerspective(60, (double)width/height, 1, 250/*Clipping Ebenen*/);
             // Parameters:
             // fieldOfView, aspect, near, far -> viewing volume
     

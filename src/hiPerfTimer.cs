@@ -49,7 +49,7 @@ namespace schwein
 			{
 				// Counts divided by counts per second. With 3000 counts at 1,000,000 Hz this is
 				// 0.003 s.
-				return (double) (stopTime - startTime) / (double) freq;
+				return (double) (stopTime - startTime) / freq;
 			}
 		}
 	}

@@ -37,14 +37,12 @@ using schwein.scenegraph;
             float[] diffuse = {0.8f,0.85f,0.8f,1f};
             float[] specular = {1f,1f,0.8f,1f}; // spiegelnde Komponente: Lumineszent
             
-            Punkt lightpos = position;
-            
             Vektor direction = new Vektor(0, 1, 0);
             
             // Each fire takes one of the eight light slots and never releases it, so only eight
             // fires can exist at once.
             light = new Light(ambient, diffuse, specular,
-                                lightpos, direction, // Punkt Position, Vektor direction
+                                position, direction, // Punkt Position, Vektor direction
                                 128, // float exponent
                                 10, // cutoff
                                 1, 0.5f, 0.1f );

@@ -37,15 +37,13 @@ namespace schwein.models
 		{
 			for(int i = 0; i < entries.GetLength(0); i++)
 			{
-				float tmpx = x;
 				// Entries are spaced height/(n-1) apart from the top. With 3 entries and height
 				// 0.2: y+0.2, y+0.1, y. A single entry stands at the top, spaced as if n were 2.
-				float tmpy = y + height - i*height/System.Math.Max(entries.GetLength(0) - 1, 1);
+				float entryY = y + height - i*height/System.Math.Max(entries.GetLength(0) - 1, 1);
 				// Each bar is half the spacing tall, so neighbours leave a gap. For 3 entries this
 				// is 0.05.
-				float tmpheight = height / System.Math.Max(entries.GetLength(0) - 1, 1)*0.5f;
-				float tmpwidth = width;
-				entries[i].render(tmpx,tmpy,tmpwidth,tmpheight);
+				float entryHeight = height / System.Math.Max(entries.GetLength(0) - 1, 1)*0.5f;
+				entries[i].render(x,entryY,width,entryHeight);
 			}
 		}
 

@@ -77,7 +77,7 @@ namespace schwein.models
             // in about 38 ms.
             if (beaten)
             {
-                double beatenFaktor = ((double)timePassed)/40.0;
+                double beatenFaktor = timePassed/40.0;
                 scaleProgress -= beatenFaktor;
                 if (scaleProgress < 0.05)
                 {

@@ -76,7 +76,7 @@ namespace schwein.models
                 // When beaten, the height shrinks by 1/40 per millisecond, with a floor of 0.05,
                 // so the squash finishes in about 38 ms. At 0.05 the scale becomes x=1.57, y=0.05,
                 // z=1.2375, which flattens the pig.
-                double beatenFaktor = ((double)timePassed)/40.0;
+                double beatenFaktor = timePassed/40.0;
                 scaleProgress -= beatenFaktor;
                 if (scaleProgress < 0.05)
                 {

@@ -27,7 +27,6 @@ namespace schwein.scenegraph
 			
 			if(loaded.ContainsKey(key))
 			{
-				m = null;
 				loaded.TryGetValue(key, out m);
 				// The cached path reuses the arrays but does not create trans_vertices or
 				// trans_normals, so those stay null.

@@ -65,9 +65,7 @@ namespace schwein.scenegraph
             Gl.glVertex2f(x, y+height);
             Gl.glEnd();
             
-            float[] frameColor = {1, 1, 1, 0};
-            frameColor[3] = alpha;
-            Gl.glColor4fv(frameColor);
+            Gl.glColor4f(1, 1, 1, alpha);
             Gl.glBegin(Gl.GL_LINE_LOOP);
             Gl.glVertex2f(x, y);
             Gl.glVertex2f(x, y + height);

@@ -23,10 +23,9 @@ namespace schwein.scenegraph
                 filenamesLoaded.TryGetValue(filename, out newTex);
                 return newTex;
             }
-            int textureID = 0;
             Il.ilLoadImage(filename);
             // Requires a current GL context and the DevIL and ILUT setup to have run already.
-            textureID = Tao.DevIl.Ilut.ilutGLBindTexImage();
+            int textureID = Tao.DevIl.Ilut.ilutGLBindTexImage();
             Tao.DevIl.Ilut.ilutGLBuildMipmaps();
 
             newTex = new Texture(textureID);

@@ -38,10 +38,9 @@ namespace schwein.scenegraph
          */
         public static NumberFormatInfo ni()
         {
-            NumberFormatInfo ni = null;
             CultureInfo ci = CultureInfo.InstalledUICulture;
             // Cloned because the culture's own NumberFormat may be read-only.
-            ni = (NumberFormatInfo)ci.NumberFormat.Clone();
+            NumberFormatInfo ni = (NumberFormatInfo)ci.NumberFormat.Clone();
             ni.NumberDecimalSeparator = ".";
             return ni;
         }

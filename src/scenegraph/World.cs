@@ -262,7 +262,7 @@ namespace schwein.scenegraph
 
                     //Aktuelle Matrix mit Projektionsmatrix multi-plizieren
                     //-> Symmetrische Perspektivische Projektion wird definiert.
-                    Glu.gluPerspective(60 * zoomFaktorI * zoomFaktorI, (double)Program.width / (double)Program.height, 1, 500 /*Clipping Ebenen*/);
+                    Glu.gluPerspective(60 * zoomFaktorI * zoomFaktorI, (double)Program.width / Program.height, 1, 500 /*Clipping Ebenen*/);
                 }
                 else
                 {
