@@ -237,8 +237,8 @@ namespace schwein.models
             powerUpSchwein.maybeHit();
             powerUpHammer.maybeHit();
             powerUpRepp.maybeHit();
-            // A hit on an empty or already beaten box costs 1 health. While the bomb timer runs it
-            // also destroys the box for good.
+            // A hit on an empty or already beaten box costs the level's health penalty. While hammer
+            // time runs it also destroys the box for good.
             if (!active || beaten)
             {
                 World.status.lowerHealth("falscheBox", 1);

@@ -6,8 +6,8 @@ using Tao.DevIl;
 namespace schwein.models
 {
     /// <summary>
-    /// A blue power-up that follows the pig's rise and wait cycle. Hitting it repairs one of two
-    /// machines, chosen by box number, and shows a blue explosion.
+    /// A blue power-up that follows the pig's rise and wait cycle. Hitting it repairs the boxes of
+    /// one face of the machine, chosen by box number, and shows a blue explosion.
     /// </summary>
     class PowerUpRepp : Model
     {
@@ -160,7 +160,7 @@ namespace schwein.models
         public void getFlach()
         {
             beaten = true;
-            // Boxes 0 to 8 map to machine 0 and every higher number to machine 1.
+            // Boxes 0 to 8 repair the front face (0) and every higher number the back face (1).
             if(boxNumber < 9){
                 World.repair(0);
             }else{

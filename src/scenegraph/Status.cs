@@ -4,7 +4,7 @@ using schwein.models;
 namespace schwein.scenegraph
 {
     /// <summary>
-    /// Holds one game's level, points, health, bomb timer and game-over flag, plus the per-level
+    /// Holds one game's level, points, health, hammer time and game-over flag, plus the per-level
     /// tables that drive spawning and scoring.
     /// </summary>
     public class Status
@@ -171,7 +171,7 @@ namespace schwein.scenegraph
         }
 
         /// <summary>
-        /// Never lets the bomb timer drop below zero.
+        /// Never lets the hammer time drop below zero.
         /// </summary>
         public void lowerBbTime(double wert)
         {
