@@ -9,7 +9,7 @@ namespace schwein.scenegraph
         public float[] ambientColor;
         public float[] diffuseColor;
         public float[] specularColor;
-        public float[] emmissiveColor;
+        public float[] emissiveColor;
         public float shininess;
         /// <summary>
         /// A null texture means untextured; normalMap is left null here as well.
@@ -23,7 +23,7 @@ namespace schwein.scenegraph
             ambientColor = new float[]{0.3f, 0.1f, 0.1f, 1};
             diffuseColor = new float[]{1, 0.5f, 0.5f, 1};
             specularColor = new float[]{1, 1, 1, 1};
-            emmissiveColor = new float[]{0, 0, 0, 1};
+            emissiveColor = new float[]{0, 0, 0, 1};
             shininess = 0;
             texture = null;
         }

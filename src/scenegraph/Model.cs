@@ -125,7 +125,7 @@ namespace schwein.scenegraph
 								if(p[0].Length > 0)
 									triangle.vertexIndizes[i-1] = Int32.Parse(p[0]);
 								if(p[1].Length > 0)
-									triangle.texCoordInidizes[i-1] = Int32.Parse(p[1]);
+									triangle.texCoordIndizes[i-1] = Int32.Parse(p[1]);
 								if(p[2].Length > 0)
 									triangle.normalIndizes[i-1] = Int32.Parse(p[2]);
 							}
@@ -225,7 +225,7 @@ namespace schwein.scenegraph
 							float r = Single.Parse(parts[1], Util.ni());
 							float g = Single.Parse(parts[2], Util.ni());
 							float b = Single.Parse(parts[3], Util.ni());
-							material.emmissiveColor = new Single[] {r,g,b,1.0F};
+							material.emissiveColor = new Single[] {r,g,b,1.0F};
 						}
 						else if(parts[0].Equals("Ns")) //Syntax: "Ns 0.000"
 						{

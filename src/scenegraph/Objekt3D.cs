@@ -103,7 +103,7 @@ namespace schwein.scenegraph
 					Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_AMBIENT, m.ambientColor);
    					Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, m.diffuseColor);
     				Gl.glMaterialfv (Gl.GL_FRONT_AND_BACK, Gl.GL_SPECULAR, m.specularColor);
-    				Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_EMISSION, m.emmissiveColor);
+    				Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_EMISSION, m.emissiveColor);
     				Gl.glMaterialf (Gl.GL_FRONT_AND_BACK, Gl.GL_SHININESS, m.shininess);
 				} else {
 					//auf Standard setzen defaults
@@ -123,8 +123,8 @@ namespace schwein.scenegraph
 					for(int i=0; i<3; i++) {
 						// OBJ indices start at 1; 0 means the index was absent in the file, so
 						// that attribute is not sent.
-						if(t.texCoordInidizes[i]!=0) {
-							Gl.glTexCoord2d(texCoords[t.texCoordInidizes[i]-1].s, texCoords[t.texCoordInidizes[i]-1].t);
+						if(t.texCoordIndizes[i]!=0) {
+							Gl.glTexCoord2d(texCoords[t.texCoordIndizes[i]-1].s, texCoords[t.texCoordIndizes[i]-1].t);
 						}
 						if(t.normalIndizes[i]!=0) {
 							Gl.glNormal3d(normals[t.normalIndizes[i]-1].x, normals[t.normalIndizes[i]-1].y, normals[t.normalIndizes[i]-1].z);

@@ -8,13 +8,13 @@ namespace schwein.scenegraph
     {
         public int[] vertexIndizes;
         public int[] normalIndizes;
-        public int[] texCoordInidizes;
+        public int[] texCoordIndizes;
 
         public Triangle()
         {
             vertexIndizes = new int[3];
             normalIndizes = new int[3];
-            texCoordInidizes = new int[3];
+            texCoordIndizes = new int[3];
         }
     }
 }

@@ -56,7 +56,7 @@ namespace schwein.scenegraph
         /// measurement.
         /// </summary>
         private int startingframes = 10;
-        private bool isRunnung = true;
+        private bool isRunning = true;
 
         private HiPerfTimer timer = new HiPerfTimer();
         
@@ -161,7 +161,7 @@ namespace schwein.scenegraph
          */
         public void gameLoop()
         {
-            while (isRunnung)
+            while (isRunning)
             {
                 paintScene();
             }
@@ -169,7 +169,7 @@ namespace schwein.scenegraph
         
         public void paintScene()
         {
-           if(isRunnung) 
+           if(isRunning) 
            {
                 // The scene is drawn into AUX0 first and copied to the back buffer at the end
                 // through the accumulation buffer.
@@ -338,7 +338,7 @@ namespace schwein.scenegraph
          */
         public void end()
         {
-            isRunnung = false;
+            isRunning = false;
         }
 
         public static void zoom(double factor)

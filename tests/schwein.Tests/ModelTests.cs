@@ -42,15 +42,15 @@ namespace schwein.Tests
             Assert.Equal(0, mesh.Faces[1].materialIndex);
             Triangle first = mesh.Faces[0].triangles.First.Value, second = mesh.Faces[1].triangles.First.Value;
             Assert.Equal(new[] { 1, 2, 3 }, first.vertexIndizes);
-            Assert.Equal(new[] { 1, 2, 1 }, first.texCoordInidizes);
-            Assert.Equal(new[] { 0, 0, 0 }, second.texCoordInidizes);
+            Assert.Equal(new[] { 1, 2, 1 }, first.texCoordIndizes);
+            Assert.Equal(new[] { 0, 0, 0 }, second.texCoordIndizes);
             Assert.Equal(new[] { 1, 1, 1 }, second.normalIndizes);
 
             Material red = mesh.Materials[0];
             Assert.Equal("red", red.name);
             Assert.Equal(new[] { 0.1f, 0, 0, 1 }, red.ambientColor);
             Assert.Equal(new[] { 1f, 0, 0, 1 }, red.diffuseColor);
-            Assert.Equal(new[] { 0f, 0, 0.2f, 1 }, red.emmissiveColor);
+            Assert.Equal(new[] { 0f, 0, 0.2f, 1 }, red.emissiveColor);
             Assert.Equal(12.5f, red.shininess);
             Assert.Null(red.texture);
         }
